@@ -52,7 +52,7 @@ public class LevelComplete : MonoBehaviour
     public void BtnControl(int level)
     {
 
-        if (PlayerPrefs.GetInt("sound") == 1)
+        if (PlayerPrefs.GetInt("sound", 1) == 1)
         {
             btnSound.Play();
         }
@@ -65,7 +65,7 @@ public class LevelComplete : MonoBehaviour
 
     public void BtnBack(string btnback)
     {
-        if (PlayerPrefs.GetInt("sound") == 1)
+        if (PlayerPrefs.GetInt("sound", 1) == 1)
         {
             btnSound.Play();
         }

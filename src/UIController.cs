@@ -186,9 +186,9 @@ public class UIController : MonoBehaviour
             if (btnName == "Next")
             {
                 paused = false;
-                // Levelup defaults to 0 when unset. At 9 it returns to scene 0 without
-                // incrementing; for example, 8 becomes 9 and scene 3 reloads.
-                if (PlayerPrefs.GetInt("Levelup") == 9)
+                // Levelup defaults to 0 when unset. After the last level (8) it returns to scene 0;
+                // otherwise it goes up by one and scene 3 reloads.
+                if (PlayerPrefs.GetInt("Levelup") == 8)
                 {
                     Application.LoadLevel(0);
                 }
