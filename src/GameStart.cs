@@ -44,7 +44,7 @@ public class GameStart : MonoBehaviour {
             GameObject.Find("GameManager").SendMessage("playerPosition");
 
         }
-        else if (PlayerPrefs.GetInt("Levelup") == 5)
+        else if (PlayerPrefs.GetInt("Levelup") <= 8)
         {
 
             GameObject.Find("GameManager").SendMessage("playerPosition");
