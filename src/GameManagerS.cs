@@ -517,13 +517,13 @@ public class GameManagerS : MonoBehaviour
             EnemyHealth.maxValue = target_enemy;
             EnemyHealth.value = target_enemy;
 
-            player.transform.position = new Vector3(PlayerPoints[7].transform.position.x
-                        , PlayerPoints[7].transform.position.y
-                        , PlayerPoints[7].transform.position.z);
+            player.transform.position = new Vector3(PlayerPoints[8].transform.position.x
+                        , PlayerPoints[8].transform.position.y
+                        , PlayerPoints[8].transform.position.z);
 
-            player_hourse.transform.position = new Vector3(PlayerPoints[7].transform.position.x
-                                                      , PlayerPoints[7].transform.position.y
-                                                      , PlayerPoints[7].transform.position.z);
+            player_hourse.transform.position = new Vector3(PlayerPoints[8].transform.position.x
+                                                      , PlayerPoints[8].transform.position.y
+                                                      , PlayerPoints[8].transform.position.z);
 
         }
 
