@@ -80,18 +80,14 @@ public static class Example
         }
     }
 
-    // What the scripts logged, repeats counted, then one line of what the screen shows.
+    // What the scripts logged, each line once with its count, then one line of what the screen shows.
     static void Show()
     {
-        List<string> log = Engine.log;
-        for (int i = 0, n; i < log.Count; i += n)
+        foreach (IGrouping<string, string> line in Engine.log.GroupBy(line => line))
         {
-            for (n = 1; i + n < log.Count && log[i + n] == log[i]; n++)
-            {
-            }
-            Console.WriteLine("  " + log[i] + (n > 1 ? " (x" + n + ")" : ""));
+            Console.WriteLine("  " + line.Key + (line.Count() > 1 ? " (x" + line.Count() + ")" : ""));
         }
-        log.Clear();
+        Engine.log.Clear();
         var shown = new List<string>();
         foreach (GameObject o in Engine.Active())
         {
