@@ -287,7 +287,7 @@ namespace UnityEngine
 
     public enum PlayMode { StopSameLayer, StopAll }
 
-    public enum WrapMode { Default, Once, Loop }
+    public enum WrapMode { Default, Once }
 
     public class AnimationClip : Object
     {
@@ -381,7 +381,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point;
-        public float distance;
         public Collider collider;
     }
 
@@ -408,7 +407,7 @@ namespace UnityEngine
                 if (t >= 0 && t <= nearest)
                 {
                     nearest = t;
-                    hitInfo = new RaycastHit { point = origin + d * t, distance = t, collider = c };
+                    hitInfo = new RaycastHit { point = origin + d * t, collider = c };
                     found = true;
                 }
             }
