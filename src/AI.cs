@@ -114,7 +114,10 @@ public class AI : MonoBehaviour {
                 animation.clip = animation["hornAttack1"].clip;
                 animation.CrossFade("hornAttack1", 0.2f, PlayMode.StopAll);
 
-                GameObject.Find("GameManager").SendMessage("CalculatePlayerHealth", 100f);
+                if (!isFound)
+                {
+                    GameObject.Find("GameManager").SendMessage("CalculatePlayerHealth", 100f);
+                }
                 
                 isFound = true;
 

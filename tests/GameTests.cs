@@ -248,6 +248,15 @@ public class HuntTests : GameTest
         Engine.Frame();
         Assert.True(stag.animation.IsPlaying("hornAttack1"));
         Assert.Equal("0", Text("HealthText"));
+        GameManagerS manager = Get<GameManagerS>("GameManager");
+        Engine.Frame();
+        Assert.Equal(-50f, manager.health);
+
+        player.position = stag.transform.position + new Vector3(7, 0, 0);
+        Engine.Frame();
+        player.position = stag.transform.position + new Vector3(3, 0, 0);
+        Engine.Frame();
+        Assert.Equal(-150f, manager.health);
     }
 
     [Fact]
