@@ -96,7 +96,7 @@ public class GameManagerS : MonoBehaviour
             {
                 for (int i = 0; i < 4; i++)
                 {
-                    GameObject blood_players = Instantiate(blood_prefab, player_position_blood.transform.position, player.transform.rotation) as GameObject;
+                    Instantiate(blood_prefab, player_position_blood.transform.position, player.transform.rotation);
                 }
 
                 is_blood = true;
@@ -134,13 +134,13 @@ public class GameManagerS : MonoBehaviour
         if (index == 1)
         {
 
-            FindObjectOfType<AdsController>().GetComponent<AdsController>().showAdmobInter();
+            FindObjectOfType<AdsController>().showAdmobInter();
 
         }
         else if (index > 1)
         {
 
-            FindObjectOfType<AdsController>().GetComponent<AdsController>().showAdmobInter();
+            FindObjectOfType<AdsController>().showAdmobInter();
 
         }
 
