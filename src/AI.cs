@@ -38,8 +38,6 @@ public class AI : MonoBehaviour {
         currentPoint = Points[index];
 
         targetobj = currentPoint.transform;
-
-        Vector3 oldPosition = Vector3.zero;
     }
 
     void Update() {

@@ -55,8 +55,6 @@ public class PlayerAI : MonoBehaviour {
 
         targetobj = currentPoint.transform;
 
-        Vector3 oldPosition = Vector3.zero;
-
         Hint.SetActive(true);
 
         is_off = false;
